@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections;
+
+public class AIBlockingState : HomeezBlockingState {
+
+    private AI AI;
+
+    void Awake() {
+        this.AI = this.GetComponent<AI>();
+    }
+    // Update is called once per frame
+    void Update () {
+        
+
+    }
+
+
+    void OnEnable() {
+        Debug.Log("BLOCK");
+        this.AI.animator.SetInteger("currentState", 1);
+
+        float duration = Random.Range(0.5f, 2.5f);
+        StartCoroutine(this.doABlock(duration));
+    }
+
+    IEnumerator doABlock(float duration) {
+        WaitForSeconds delay = new WaitForSeconds(duration);
+        yield return delay;
+        this.stopBlocking();
+
+    }
+
+    private void stopBlocking() {
+        this.enabled = false;
+        this.AI.SetNextState(HomeezStates.NORMAL);
+
+    }
+
+    void OnDisable() {
+
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class AIStunnedState : HomeezStunnedState {
+
+    private AI AI;
+
+    void Awake() {
+        this.AI = this.GetComponent<AI>();
+    }
+
+    // Update is called once per frame
+    void Update() {
+
+
+    }
+
+
+    void OnEnable() {
+        this.AI.animator.SetInteger("currentState", 4);
+    }
+
+    void OnDisable() {
+
+    }
+}
