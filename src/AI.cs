@@ -215,7 +215,7 @@ public class AI : Homeez {
         SetNextState(HomeezStates.NORMAL);
     }
 
-    private void DeactiveAIState() {
+    protected override void DeactivateHomeezState() {
         switch (currentState) {
             case HomeezStates.NORMAL:
                 normalState.enabled = false;

@@ -372,7 +372,7 @@ public class Homeez : MonoBehaviour {
         SetNextState(HomeezStates.STUMBLING);
     }
     
-    private void DeactivateHomeezState() {
+    protected virtual void DeactivateHomeezState() {
         switch (currentState) {
             case HomeezStates.NORMAL:
                 normalState.enabled = false;
