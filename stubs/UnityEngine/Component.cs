@@ -74,7 +74,7 @@ namespace UnityEngine {
         }
 
         internal override void EnabledChanged() {
-            if (this.awake && this.gameObject.activeSelf && !this.gameObject.destroyed) {
+            if (this.awake && this.gameObject.running) {
                 Engine.Send(this, this.enabled ? "OnEnable" : "OnDisable");
             }
         }

@@ -35,7 +35,7 @@ namespace UnityEngine {
             foreach (MonoBehaviour behaviour in Behaviours(scene).Where(b => !b.awake)) {
                 Send(behaviour, "Awake");
                 behaviour.awake = true;
-                if (behaviour.enabled && !behaviour.gameObject.destroyed) {
+                if (behaviour.enabled && behaviour.gameObject.running) {
                     Send(behaviour, "OnEnable");
                 }
             }
@@ -52,7 +52,7 @@ namespace UnityEngine {
                     routines.Remove(routine);
                 }
             }
-            foreach (Rigidbody body in scene.Where(o => o.activeSelf && !o.destroyed).SelectMany(o => o.components.OfType<Rigidbody>())) {
+            foreach (Rigidbody body in scene.Where(o => o.running).SelectMany(o => o.components.OfType<Rigidbody>())) {
                 body.transform.position += body.velocity * deltaTime;
                 body.velocity = new Vector3();
             }
@@ -108,7 +108,7 @@ namespace UnityEngine {
         private static IEnumerable<MonoBehaviour> Behaviours(List<GameObject> scene) {
             foreach (GameObject gameObject in scene) {
                 foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToArray()) {
-                    if (gameObject.activeSelf && !gameObject.destroyed) {
+                    if (gameObject.running) {
                         yield return behaviour;
                     }
                 }

@@ -86,6 +86,15 @@ namespace UnityEngine {
 
         public bool activeSelf { get; private set; }
 
+        /// <summary>
+        /// Active and not destroyed: its scripts get their messages.
+        /// </summary>
+        internal bool running {
+            get {
+                return this.activeSelf && !this.destroyed;
+            }
+        }
+
         public void SetActive(bool value) {
             this.activeSelf = value;
         }
