@@ -30,7 +30,7 @@ public static class Program {
             Homeez homeez = player.AddComponent<Homeez>();
             homeez.playerNumber = n;
             homeez.config = new HomeezSettings();
-            homeez.speedMultiplier = 50.0f;
+            homeez.speedMultiplier = 5.0f;
             homeez.animator = animator;
             player.AddComponent<AudioSource>();
             player.AddComponent<HomeezSound>();
@@ -62,10 +62,11 @@ public static class Program {
         enemy.AddComponent<Rigidbody>();
         Animator enemyAnimator = enemy.AddComponent<Animator>();
         AI ai = enemy.AddComponent<AI>();
-        ai.speedMultiplier = 50.0f;
+        ai.speedMultiplier = 5.0f;
         ai.animator = enemyAnimator;
         ai.homeTform = enemy.transform;
         enemy.AddComponent<AINormalState>();
+        enemy.AddComponent<AIAdvancingState>().enabled = false;
         enemy.AddComponent<AIAttackingState>().enabled = false;
         enemy.AddComponent<AIBlockingState>().enabled = false;
         enemy.AddComponent<AIShovingState>().enabled = false;
@@ -73,7 +74,6 @@ public static class Program {
         enemy.AddComponent<AIStunnedState>().enabled = false;
         enemy.AddComponent<AIDeadState>().enabled = false;
         enemy.AddComponent<AIFleeingState>().enabled = false;
-        enemy.AddComponent<AIAdvancingState>().enabled = false;
 
         GameObject spawnPoint = new GameObject("Spawner");
         spawnPoint.transform.position = new Vector3(0.0f, 0.0f, 8.0f);

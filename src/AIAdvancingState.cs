@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AIAdvancingState : HomeezAttackingState {
+public class AIAdvancingState : MonoBehaviour {
 
     private AI AI;
 
@@ -31,8 +31,8 @@ public class AIAdvancingState : HomeezAttackingState {
     private void moveTowardsTarget() {
         Vector3 moveDirection = (this.AI.getTargetPlayer().Tform.position - this.AI.Tform.position).normalized;
 
-        Vector3 movementDisplacement = new Vector3(moveDirection.x * Time.deltaTime * this.AI.speedMultiplier, 
-                                            0.0f, moveDirection.z * Time.deltaTime * this.AI.speedMultiplier);
+        Vector3 movementDisplacement = new Vector3(moveDirection.x * this.AI.speedMultiplier, 
+                                            0.0f, moveDirection.z * this.AI.speedMultiplier);
 
         this.AI.RBody.velocity = movementDisplacement;   
     }

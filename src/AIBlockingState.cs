@@ -37,6 +37,7 @@ public class AIBlockingState : HomeezBlockingState {
     }
 
     void OnDisable() {
+        StopAllCoroutines();
 
     }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AIFleeingState : HomeezAttackingState {
+public class AIFleeingState : MonoBehaviour {
 
     private AI AI;
 

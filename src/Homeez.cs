@@ -209,8 +209,8 @@ public class Homeez : MonoBehaviour {
         float hInput = Input.GetAxis(this.hAxis);
         float vInput = Input.GetAxis(this.vAxis);
 
-        Vector3 movementDisplacement = new Vector3(hInput * Time.deltaTime * speedMultiplier, 
-            0.0f, -1.0f * vInput * Time.deltaTime * this.speedMultiplier);
+        Vector3 movementDisplacement = new Vector3(hInput * speedMultiplier, 
+            0.0f, -1.0f * vInput * this.speedMultiplier);
         
         this.rBody.velocity = movementDisplacement;
 
@@ -280,11 +280,7 @@ public class Homeez : MonoBehaviour {
     }
 
     private void DeactivateStates() {
-        switch (this.currentState) {
-            case HomeezStates.NORMAL:
-                normalState.enabled = false;
-                break;
-        }
+        this.DeactivateHomeezState();
 
         this.currentState = HomeezStates.NORMAL;
         this.nextState = HomeezStates.NORMAL;

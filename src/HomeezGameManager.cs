@@ -31,7 +31,7 @@ public class HomeezGameManager : MonoBehaviour {
         if (isJoining && activePlayers.Count < 4) {
             activePlayers.Add(playerNumber); 
         }
-        else {
+        else if (!isJoining) {
            activePlayers.Remove(playerNumber);
         }
 

@@ -58,6 +58,7 @@ public class Spawner : MonoBehaviour {
     /// </summary>
     private void disableSpawner() {
         this.spawnerRunning = false;
+        StopAllCoroutines();
     }
 
     /// <summary>

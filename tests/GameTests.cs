@@ -59,6 +59,14 @@ public class GameTests {
         Step();
         Assert.Equal(stopped, player.transform.position);
         Assert.Equal(225f, player.homeTform.rotation.eulerAngles.y, 3);
+
+        // The same time moving covers the same ground at half the frame rate.
+        Step("Horizontal1=1");
+        Step("Horizontal1=1");
+        float twoFrames = player.transform.position.x - stopped.x;
+        Input.SetFrame("Horizontal1=1");
+        Engine.Step(2 * Frame);
+        Assert.Equal(2 * twoFrames, player.transform.position.x - stopped.x, 3);
     }
 
     [Theory]
@@ -203,11 +211,22 @@ public class GameTests {
         this.spawner.transform.position = new Vector3(0f, 0f, 8f);
         Step();
         Assert.Equal(1, this.spawner.totalBaddiesSpawned);
+
+        // Off and on again within one spawn delay: only the new run spawns, at once and then a delay later.
+        this.spawner.transform.position = new Vector3(0f, 0f, 20f);
+        Step();
+        this.spawner.transform.position = new Vector3(0f, 0f, 8f);
+        Step();
+        Assert.Equal(2, this.spawner.totalBaddiesSpawned);
+        for (int i = 0; i < 7; i++) {
+            Step();
+        }
+        Assert.Equal(2, this.spawner.totalBaddiesSpawned);
         this.spawner.transform.position = new Vector3(0f, 0f, 20f);
         for (int i = 0; i < 20; i++) {
             Step();
         }
-        Assert.Equal(1, this.spawner.totalBaddiesSpawned);
+        Assert.Equal(2, this.spawner.totalBaddiesSpawned);
     }
 
     [Fact]
@@ -223,6 +242,8 @@ public class GameTests {
 
         StepUntil(() => enemy.CurrentState != HomeezStates.ADVANCING);
         Assert.Equal(HomeezStates.ATTACKING, enemy.CurrentState);
+        Assert.True(enemy.GetComponent<AIAttackingState>().enabled);
+        Assert.False(enemy.GetComponent<AIAdvancingState>().enabled);
         Assert.InRange(Vector3.Distance(enemy.transform.position, first.transform.position), 4f, 5f);
 
         Step("Start2");
@@ -266,7 +287,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void EnemyBlockEndsByItself() {
+    public void EnemyBlockEndsByItselfUnlessShoved() {
         AI enemy = this.Enemy(2f, 0f);
         Step("Attack1");
         Step();
@@ -275,6 +296,15 @@ public class GameTests {
         StepUntil(() => enemy.CurrentState != HomeezStates.BLOCKING);
         Assert.Equal(HomeezStates.NORMAL, enemy.CurrentState);
         Assert.InRange(Time.time - blocked, 0.5f, 2.5f + 2 * Frame);
+
+        // A shove cuts the next block short, and its timer no longer ends the stumble.
+        StepUntil(() => enemy.CurrentState == HomeezStates.BLOCKING);
+        this.players[0].CurrentState = HomeezStates.SHOVING;
+        enemy.ReceiveAction(this.players[0]);
+        for (int i = 0; i < 24; i++) {
+            Step();
+        }
+        Assert.Equal(HomeezStates.STUMBLING, enemy.CurrentState);
     }
 
     [Theory]

@@ -73,6 +73,13 @@ namespace UnityEngine {
             Engine.StartCoroutine(this, routine);
         }
 
+        /// <summary>
+        /// Stop every coroutine that this script started.
+        /// </summary>
+        public void StopAllCoroutines() {
+            Engine.StopCoroutines(this);
+        }
+
         internal override void EnabledChanged() {
             if (this.awake && this.gameObject.running) {
                 Engine.Send(this, this.enabled ? "OnEnable" : "OnDisable");

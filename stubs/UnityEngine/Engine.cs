@@ -89,6 +89,10 @@ namespace UnityEngine {
             }
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner) {
+            routines.RemoveAll(routine => routine.owner == owner);
+        }
+
         /// <summary>
         /// Call the message by name, private too, on the script's class or the nearest base class that declares it.
         /// </summary>
