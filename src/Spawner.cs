@@ -104,7 +104,7 @@ public class Spawner : MonoBehaviour {
     }
 
     private void spawnBaddy() {
-        AI baddy = (AI)Instantiate(this.enemyClass, this.tform.position, this.tform.rotation);
+        AI baddy = Instantiate(this.enemyClass, this.tform.position, this.tform.rotation);
 
         baddy.config = this.baddySettings;
         baddy.spawnDaddy = this;
