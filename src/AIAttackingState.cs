@@ -17,7 +17,7 @@ public class AIAttackingState : HomeezAttackingState {
 
     void OnEnable() {
         // Attacking animation
-        this.AI.animator.SetInteger("currentState", 2);
+        this.AI.animator.SetInteger("currentState", (int)HomeezStates.ATTACKING);
     }
 
     void OnDisable() {

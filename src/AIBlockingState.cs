@@ -17,7 +17,7 @@ public class AIBlockingState : HomeezBlockingState {
 
     void OnEnable() {
         Debug.Log("BLOCK");
-        this.AI.animator.SetInteger("currentState", 1);
+        this.AI.animator.SetInteger("currentState", (int)HomeezStates.BLOCKING);
 
         float duration = Random.Range(0.5f, 2.5f);
         StartCoroutine(this.doABlock(duration));

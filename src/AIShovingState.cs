@@ -16,7 +16,7 @@ public class AIShovingState : HomeezShovingState {
 
 
     void OnEnable() {
-        this.AI.animator.SetInteger("currentState", 3);
+        this.AI.animator.SetInteger("currentState", (int)HomeezStates.SHOVING);
     }
 
     void OnDisable() {

@@ -16,7 +16,7 @@ public class AIStumblingState : HomeezStumblingState {
 
 
     void OnEnable() {
-        this.AI.animator.SetInteger("currentState", 5);
+        this.AI.animator.SetInteger("currentState", (int)HomeezStates.STUMBLING);
     }
 
     void OnDisable() {

@@ -16,7 +16,7 @@ public class AIStunnedState : HomeezStunnedState {
 
 
     void OnEnable() {
-        this.AI.animator.SetInteger("currentState", 4);
+        this.AI.animator.SetInteger("currentState", (int)HomeezStates.STUNNED);
     }
 
     void OnDisable() {

@@ -19,7 +19,7 @@ public class HomeezAttackingState : MonoBehaviour {
     void OnEnable() {
 
         // Attacking animation
-        this.homeez.animator.SetInteger("currentState", 2);
+        this.homeez.animator.SetInteger("currentState", (int)HomeezStates.ATTACKING);
     }
 
     void OnDisable() {

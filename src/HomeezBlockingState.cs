@@ -26,7 +26,7 @@ public class HomeezBlockingState : MonoBehaviour {
 
 
     void OnEnable() {
-        this.homeez.animator.SetInteger("currentState", 1);
+        this.homeez.animator.SetInteger("currentState", (int)HomeezStates.BLOCKING);
     }
 
     void OnDisable() {

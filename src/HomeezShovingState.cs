@@ -10,6 +10,6 @@ public class HomeezShovingState : MonoBehaviour {
 
     void OnEnable() {
         // Shoving animation
-        this.homeez.animator.SetInteger("currentState", 3);
+        this.homeez.animator.SetInteger("currentState", (int)HomeezStates.SHOVING);
     }
 }

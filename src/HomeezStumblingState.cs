@@ -10,6 +10,6 @@ public class HomeezStumblingState : MonoBehaviour {
 
     void OnEnable() {
         // Stumbling animation
-        this.homeez.animator.SetInteger("currentState", 5);
+        this.homeez.animator.SetInteger("currentState", (int)HomeezStates.STUMBLING);
     }
 }

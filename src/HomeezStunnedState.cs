@@ -10,6 +10,6 @@ public class HomeezStunnedState : MonoBehaviour {
 
     void OnEnable() {
         // Stunned animation
-        this.homeez.animator.SetInteger("currentState", 4);
+        this.homeez.animator.SetInteger("currentState", (int)HomeezStates.STUNNED);
     }
 }
