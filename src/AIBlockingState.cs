@@ -24,8 +24,7 @@ public class AIBlockingState : HomeezBlockingState {
     }
 
     IEnumerator doABlock(float duration) {
-        WaitForSeconds delay = new WaitForSeconds(duration);
-        yield return delay;
+        yield return new WaitForSeconds(duration);
         this.stopBlocking();
 
     }
